@@ -44,7 +44,7 @@ public class Scene_Control : MonoBehaviour {
 	        Random.Range(Spawners[rdm_idx].transform.position.z - Spawners[rdm_idx].transform.localScale.z/2, Spawners[rdm_idx].transform.position.z + Spawners[rdm_idx].transform.localScale.z/2));    //spawn characters at random points within the chosen spawner
 	        Quaternion randomRot = Quaternion.Euler(0f, Random.Range(0, 360), 0f);      //give the character a random rotation
 	        float diceRoll = Random.Range(0, 100);                      //roll a dice to determine whether it will be a Robot or Human
-	        if(diceRoll <= androidFraction*1000)                        //Robot should be chosen w a weighting of the calculated fraction
+	        if(diceRoll < androidFraction*1000)                        //Robot should be chosen w a weighting of the calculated fraction
 	        {
 	            Instantiate(Robot, randomPos, Quaternion.identity);     //instantiate a Robot
 	            AndroidCount++;
