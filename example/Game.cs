@@ -84,8 +84,9 @@ public static class Game
                 var rotation = Quaternion.Euler(0, Number(words[++i]), 0);
                 foreach (var tag in new[] { "Player", "MainCamera" })
                 {
-                    GameObject.FindGameObjectWithTag(tag).transform.position = position;
-                    GameObject.FindGameObjectWithTag(tag).transform.rotation = rotation;
+                    var transform = GameObject.FindGameObjectWithTag(tag).transform;
+                    transform.position = position;
+                    transform.rotation = rotation;
                 }
             }
             else if (words[i][0] == '-')

@@ -15,8 +15,8 @@ namespace UnityEngine
         internal Vector3 euler;
         public static Quaternion identity => new Quaternion();
 
-        public static Quaternion Euler(float x, float y, float z) =>
-            new Quaternion { euler = new Vector3((x % 360 + 360) % 360, (y % 360 + 360) % 360, (z % 360 + 360) % 360) };
+        public static Quaternion Euler(float x, float y, float z) => new Quaternion { euler = new Vector3(Wrap(x), Wrap(y), Wrap(z)) };
+        static float Wrap(float degrees) => (degrees % 360 + 360) % 360;
     }
 
     public struct Rect(float x, float y, float width, float height)
