@@ -9,7 +9,7 @@ public class Body_Control : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        sceneController = GameObject.FindGameObjectWithTag("GameController").gameObject;
+        sceneController = GameObject.FindGameObjectWithTag("GameController");
         sceneScript = sceneController.GetComponent<Scene_Control>();
         audioSource = GetComponent<AudioSource>();
         audioSource.pitch = Random.Range(0f, 1f);

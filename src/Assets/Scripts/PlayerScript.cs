@@ -9,7 +9,7 @@ public class PlayerScript : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        sceneController = GameObject.FindGameObjectWithTag("GameController").gameObject;
+        sceneController = GameObject.FindGameObjectWithTag("GameController");
         sceneScript = sceneController.GetComponent<Scene_Control>();
         cameraObject = GameObject.FindGameObjectWithTag("MainCamera");
         camera = cameraObject.GetComponent<Camera>();

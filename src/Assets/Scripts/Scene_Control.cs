@@ -31,8 +31,8 @@ public class Scene_Control : MonoBehaviour {
         HumanKillCount = 0;
 	    Random.seed = (int)(Time.time * 100);
 	    numAndroids = Random.Range(10, 20);
-        Human = GameObject.FindGameObjectWithTag("Human").gameObject;
-        Robot = GameObject.FindGameObjectWithTag("Robot").gameObject;
+        Human = GameObject.FindGameObjectWithTag("Human");
+        Robot = GameObject.FindGameObjectWithTag("Robot");
         Spawners = GameObject.FindGameObjectsWithTag("Spawner");
         while(i < numCharacters)        //While we have not exceeded the number of characters
 	    {
