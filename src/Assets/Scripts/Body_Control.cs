@@ -25,37 +25,37 @@ public class Body_Control : MonoBehaviour {
     {
         if (collision.gameObject.tag == "Player")
         {
-            float m, inv, angle, fi, x, y;
+            float dx, dz, angle, fi, x, z;
             if (sceneScript.IsListening)
             {
                 x = sceneScript.player_position.x;
-                y = sceneScript.player_position.z;
-                m = x - transform.position.x;
-                inv = y - transform.position.z;
-                if (m > 0)
+                z = sceneScript.player_position.z;
+                dx = x - transform.position.x;
+                dz = z - transform.position.z;
+                if (dx > 0)
                 {
-                    if (inv > 0)
+                    if (dz > 0)
                     {
-                        angle = 90 - Mathf.Atan(Mathf.Abs(inv) / Mathf.Abs(m)) * Mathf.Rad2Deg;
+                        angle = 90 - Mathf.Atan(Mathf.Abs(dz) / Mathf.Abs(dx)) * Mathf.Rad2Deg;
                     }
-                    else if (inv < 0)
+                    else if (dz < 0)
                     {
-                        angle = 90 + Mathf.Atan(Mathf.Abs(inv) / Mathf.Abs(m)) * Mathf.Rad2Deg;
+                        angle = 90 + Mathf.Atan(Mathf.Abs(dz) / Mathf.Abs(dx)) * Mathf.Rad2Deg;
                     }
                     else
                     {
                         angle = 90;
                     }
                 }
-                else if (m < 0)
+                else if (dx < 0)
                 {
-                    if (inv > 0)
+                    if (dz > 0)
                     {
-                        angle = 270 + Mathf.Atan(Mathf.Abs(inv) / Mathf.Abs(m)) * Mathf.Rad2Deg;
+                        angle = 270 + Mathf.Atan(Mathf.Abs(dz) / Mathf.Abs(dx)) * Mathf.Rad2Deg;
                     }
-                    else if (inv < 0)
+                    else if (dz < 0)
                     {
-                        angle = 270 - Mathf.Atan(Mathf.Abs(inv) / Mathf.Abs(m)) * Mathf.Rad2Deg;
+                        angle = 270 - Mathf.Atan(Mathf.Abs(dz) / Mathf.Abs(dx)) * Mathf.Rad2Deg;
                     }
                     else
                     {
@@ -64,7 +64,7 @@ public class Body_Control : MonoBehaviour {
                 }
                 else
                 {
-                    if (inv >= 0)
+                    if (dz >= 0)
                     {
                         angle = 0;
                     }
@@ -101,33 +101,33 @@ public class Body_Control : MonoBehaviour {
                 audioSource.Stop();
             }
             x = transform.position.x;
-            y = transform.position.z;
-            m = x - sceneScript.player_position.x;
-            inv = y - sceneScript.player_position.z;
-            if (m > 0)
+            z = transform.position.z;
+            dx = x - sceneScript.player_position.x;
+            dz = z - sceneScript.player_position.z;
+            if (dx > 0)
             {
-                if (inv > 0)
+                if (dz > 0)
                 {
-                    angle = 90 - Mathf.Atan(Mathf.Abs(inv) / Mathf.Abs(m)) * Mathf.Rad2Deg;
+                    angle = 90 - Mathf.Atan(Mathf.Abs(dz) / Mathf.Abs(dx)) * Mathf.Rad2Deg;
                 }
-                else if (inv < 0)
+                else if (dz < 0)
                 {
-                    angle = 90 + Mathf.Atan(Mathf.Abs(inv) / Mathf.Abs(m)) * Mathf.Rad2Deg;
+                    angle = 90 + Mathf.Atan(Mathf.Abs(dz) / Mathf.Abs(dx)) * Mathf.Rad2Deg;
                 }
                 else
                 {
                     angle = 90;
                 }
             }
-            else if (m < 0)
+            else if (dx < 0)
             {
-                if (inv > 0)
+                if (dz > 0)
                 {
-                    angle = 270 + Mathf.Atan(Mathf.Abs(inv) / Mathf.Abs(m)) * Mathf.Rad2Deg;
+                    angle = 270 + Mathf.Atan(Mathf.Abs(dz) / Mathf.Abs(dx)) * Mathf.Rad2Deg;
                 }
-                else if (inv < 0)
+                else if (dz < 0)
                 {
-                    angle = 270 - Mathf.Atan(Mathf.Abs(inv) / Mathf.Abs(m)) * Mathf.Rad2Deg;
+                    angle = 270 - Mathf.Atan(Mathf.Abs(dz) / Mathf.Abs(dx)) * Mathf.Rad2Deg;
                 }
                 else
                 {
@@ -136,7 +136,7 @@ public class Body_Control : MonoBehaviour {
             }
             else
             {
-                if (inv >= 0)
+                if (dz >= 0)
                 {
                     angle = 0;
                 }
